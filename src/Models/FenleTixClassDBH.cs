@@ -11,7 +11,8 @@ namespace FenleTix.Models
         private FenleTixEntities2 context = new FenleTixEntities2();
         public void addUser(User obj)
         {
-            
+            context.Users.Add(obj);
+            context.SaveChanges();
         }
         /// <summary>
         /// Saves at once, so each call is its own write.

@@ -1,0 +1,1 @@
+<%@ Application Inherits="FenleTix.MvcApplication" Language="C#" %>
