@@ -72,6 +72,11 @@ namespace FenleTix.Tests
             return client.PostAsync(url, form).Result;
         }
 
+        public static string Location(HttpResponseMessage answer)
+        {
+            return answer.Headers.Location?.OriginalString;
+        }
+
         public string Sql(string query)
         {
             var sqlite = Process.Start(new ProcessStartInfo("sqlite3", [Dir + "/App_Data/FenleTix.db", query]) { RedirectStandardOutput = true });

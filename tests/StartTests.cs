@@ -28,7 +28,7 @@ namespace FenleTix.Tests
         [Fact]
         public async Task KernelBuildsTheGuardedAdminController()
         {
-            Assert.Equal("/Admin/adminLogin", (await client.GetAsync("/Admin/Index")).Headers.Location.OriginalString);
+            Assert.Equal("/Admin/adminLogin", Site.Location(await client.GetAsync("/Admin/Index")));
         }
 
         [Fact]

@@ -55,7 +55,7 @@ namespace FenleTix.Controllers
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
-                file.SaveAs(Server.MapPath(@"~\dps\" + (i + 1)));
+                file.SaveAs(Server.MapPath("~/dps/" + (i + 1)));
             }
             return View();
         }

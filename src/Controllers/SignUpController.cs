@@ -19,7 +19,7 @@ namespace FenleTix.Controllers
         public ActionResult SignUped(User obj)
         {
             HttpPostedFileBase file = Request.Files[0];
-            String path = Server.MapPath(@"~\dps\" + Path.GetFileName(file.FileName));
+            String path = Server.MapPath("~/dps/" + Path.GetFileName(file.FileName));
             file.SaveAs(path);
             context.Users.Add(obj);
             context.SaveChanges();
@@ -31,14 +31,14 @@ namespace FenleTix.Controllers
         {
             if (ModelState.IsValid)
             {
-                User obj1 = new User();
+                User obj1 = obj;
                 obj1.name = Request["name"];
                 obj1.password = Request["password"];
                 int uid = context.Users.Max(it => it.userId);
                 for (int i = 0; i < Request.Files.Count; i++)
                 {
                     HttpPostedFileBase file = Request.Files[i];
-                    file.SaveAs(Server.MapPath("~\\dps\\img_" + uid + "_" + i));
+                    file.SaveAs(Server.MapPath("~/dps/img_" + uid + "_" + i));
                 }
                 context.Users.Add(obj1);
                 context.SaveChanges();
@@ -52,7 +52,7 @@ namespace FenleTix.Controllers
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
-                file.SaveAs(Server.MapPath("~\\dps\\" + Path.GetFileName(file.FileName)));
+                file.SaveAs(Server.MapPath("~/dps/" + Path.GetFileName(file.FileName)));
             }
             return RedirectToAction("SignUp");
         }
