@@ -54,7 +54,7 @@ namespace FenleTix.Tests
             return client;
         }
 
-        // Posts name, value pairs as a form; multipart when a name starts with "file", its value the file's name.
+        // A multipart form of name, value pairs; a name that starts with "file" sends a file of that value's name.
         public static HttpResponseMessage Post(HttpClient client, string url, params string[] fields)
         {
             var form = new MultipartFormDataContent();

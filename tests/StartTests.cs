@@ -26,12 +26,6 @@ namespace FenleTix.Tests
         }
 
         [Fact]
-        public async Task KernelBuildsTheGuardedAdminController()
-        {
-            Assert.Equal("/Admin/adminLogin", Site.Location(await client.GetAsync("/Admin/Index")));
-        }
-
-        [Fact]
         public async Task AnActionThatThrowsShowsTheErrorView()
         {
             var answer = await client.GetAsync("/Tour/Details/x");

@@ -92,13 +92,13 @@ namespace FenleTix.Controllers
             {
                 return RedirectToAction("adminLogin", "Admin");
             }
-            int uid = context.newTours.Max(id1 => id1.Id);
+            int uid = context.newTours.Max(id1 => (int?)id1.Id) ?? 0;
             uid++;
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
                 string imgName = "img_" + uid + "_" + (i + 1) + Path.GetExtension(file.FileName);
-                String path = Server.MapPath("~\\newTourPics\\" + imgName);
+                String path = Server.MapPath("~/newTourPics/" + imgName);
                 file.SaveAs(path);
             }
             if (obj.imageName != null && obj.noOfDays != null && obj.place != null && obj.date != null)
@@ -158,13 +158,13 @@ namespace FenleTix.Controllers
             {
                 return RedirectToAction("adminLogin", "Admin");
             }
-            int uid = context.PreviousTours.Max(id1 => id1.Id);
+            int uid = context.PreviousTours.Max(id1 => (int?)id1.Id) ?? 0;
             uid++;
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
                 string imgName = "img_" + uid + "_" + (i + 1) + Path.GetExtension(file.FileName);
-                String path = Server.MapPath("~\\previousTourPics\\" + imgName);
+                String path = Server.MapPath("~/previousTourPics/" + imgName);
                 file.SaveAs(path);
             }
             if (obj.imageName != null && obj.noOfdays != null && obj.place != null && obj.date != null)
