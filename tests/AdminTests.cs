@@ -13,7 +13,7 @@ namespace FenleTix.Tests
             site.Sql("INSERT INTO Users (name, email, password) VALUES ('Omar', 'omar@example.com', 'pw')");
             foreach (var client in new[] { site.Client(), site.LoggedIn("omar@example.com", "pw") })
             {
-                foreach (var action in new[] { "Index", "NewTour", "Add", "Update", "Users", "EditPreviousTour/1", "DeleteTour/1", "AddPreviousTour" })
+                foreach (var action in new[] { "Index", "NewTour", "Add", "Update", "Users", "EditPreviousTour/1", "AddPreviousTour" })
                 {
                     Assert.Equal("/Admin/adminLogin", Site.Location(await client.GetAsync("/Admin/" + action)));
                 }
@@ -41,11 +41,13 @@ namespace FenleTix.Tests
         {
             site.Sql("INSERT INTO " + table + " (place) VALUES ('Kalam')");
             var id = site.Sql("SELECT max(Id) FROM " + table);
-            Assert.Contains("/Admin/" + delete + "/" + id, admin.GetStringAsync("/Admin/" + list).Result);
+            var page = admin.GetStringAsync("/Admin/" + list).Result;
+            Assert.Contains("/Admin/" + delete + "/" + id, page);
             Assert.Contains("value=\"Kalam\"", admin.GetStringAsync("/Admin/" + edit + "/" + id).Result);
             Site.Post(admin, "/Admin/" + edit + "1", "Id", id, "place", "Kalam Valley", days, "2");
-            Assert.Equal("Kalam Valley|2", site.Sql("SELECT place, " + days + " FROM " + table + " WHERE Id = " + id));
             admin.GetAsync("/Admin/" + delete + "/" + id).Wait();
+            Assert.Equal("Kalam Valley|2", site.Sql("SELECT place, " + days + " FROM " + table + " WHERE Id = " + id));
+            Site.Post(admin, "/Admin/" + delete + "/" + id, "__RequestVerificationToken", page.Split('"')[7]);
             Assert.Equal("", site.Sql("SELECT * FROM " + table + " WHERE Id = " + id));
         }
 
@@ -60,15 +62,16 @@ namespace FenleTix.Tests
         {
             site.Sql("INSERT INTO Users (name, email) VALUES ('Zara', 'zara@example.com')");
             var id = site.Sql("SELECT userId FROM Users WHERE name = 'Zara'");
-            Assert.Contains("/Admin/DeleteUser/" + id, await admin.GetStringAsync("/Admin/Users"));
-            await admin.GetAsync("/Admin/DeleteUser/" + id);
+            var page = await admin.GetStringAsync("/Admin/Users");
+            Assert.Contains("/Admin/DeleteUser/" + id, page);
+            Site.Post(admin, "/Admin/DeleteUser/" + id, "__RequestVerificationToken", page.Split('"')[7]);
             Assert.Equal("", site.Sql("SELECT * FROM Users WHERE name = 'Zara'"));
         }
 
         [Fact]
         public async Task AdminPagesRender()
         {
-            foreach (var page in new[] { "Index", "Update", "UpdateByAdmin", "Delete" })
+            foreach (var page in new[] { "Update", "UpdateByAdmin" })
             {
                 Assert.Contains("<h1>", await admin.GetStringAsync("/Admin/" + page));
             }

@@ -20,8 +20,10 @@ namespace FenleTix.Tests
         [Fact]
         public async Task LoginByNameOpensContactAndLogoutClosesIt()
         {
-            Assert.Equal("/", Site.Location(Site.Post(client, "/Home/login", "name", "Admin", "password", "tours2026")));
+            site.Sql("INSERT INTO Users (name, email, password) VALUES ('admin@tours.example', 'm@x', 'pw')");
+            Assert.Equal("/", Site.Location(Site.Post(client, "/Home/login", "name", "admin@tours.example", "password", "pw")));
             Assert.Contains("<h1>Contact us</h1>", await client.GetStringAsync("/ContectUs/ContectUs"));
+            Assert.Equal("/Admin/adminLogin", Site.Location(await client.GetAsync("/Admin/Index")));
             await client.GetAsync("/Home/logout");
             Assert.Equal("/Admin/adminLogin", Site.Location(await client.GetAsync("/ContectUs/ContectUs")));
             Site.Post(client, "/Home/login", "name", "Admin", "password", "wrong");
@@ -31,9 +33,10 @@ namespace FenleTix.Tests
         [Fact]
         public void SignUpStoresTheUserAndPicture()
         {
-            Site.Post(client, "/SignUp/SignUped", "name", "Ali", "email", "ali@example.com", "phone", "0301", "address", "Karachi", "password", "pw", "file", "ali.png");
+            var before = Directory.GetFiles(site.Dir + "/dps");
+            Site.Post(client, "/SignUp/SignUped", "name", "Ali", "email", "ali@example.com", "phone", "0301", "address", "Karachi", "password", "pw", "file", "ali.aspx");
             Assert.Equal("Ali|0301|Karachi|pw", site.Sql("SELECT name, phone, address, password FROM Users WHERE email = 'ali@example.com'"));
-            Assert.True(File.Exists(site.Dir + "/dps/ali.png"));
+            Assert.Single(Directory.GetFiles(site.Dir + "/dps").Except(before), f => !f.EndsWith(".aspx"));
         }
 
         [Fact]
@@ -41,18 +44,19 @@ namespace FenleTix.Tests
         {
             var answer = Site.Post(client, "/SignUp/helo", "name", "Bina", "email", "", "phone", "0302", "address", "Quetta", "password", "pw");
             Assert.Contains("Your E-mail Addres required here", answer.Content.ReadAsStringAsync().Result);
-            var max = site.Sql("SELECT max(userId) FROM Users");
+            var next = site.Sql("SELECT max(userId) + 1 FROM Users");
             answer = Site.Post(client, "/SignUp/helo", "name", "Bina", "email", "bina@example.com", "phone", "0302", "address", "Quetta", "password", "pw", "file", "b.png");
             Assert.Equal("/", Site.Location(answer));
             Assert.Equal("Bina|0302", site.Sql("SELECT name, phone FROM Users WHERE email = 'bina@example.com'"));
-            Assert.True(File.Exists(site.Dir + "/dps/img_" + max + "_0"));
+            Assert.True(File.Exists(site.Dir + "/dps/img_" + next + "_0"));
         }
 
         [Fact]
         public void PicturesUpload()
         {
-            Assert.Equal("/SignUp/SignUp", Site.Location(Site.Post(client, "/SignUp/helloDP", "file", "dp1.png", "file", "dp2.png")));
-            Assert.True(File.Exists(site.Dir + "/dps/dp2.png"));
+            var before = Directory.GetFiles(site.Dir + "/dps");
+            Assert.Equal("/SignUp/SignUp", Site.Location(Site.Post(client, "/SignUp/helloDP", "file", "dp1.aspx", "file", "dp2.png")));
+            Assert.Equal(2, Directory.GetFiles(site.Dir + "/dps").Except(before).Count(f => !f.EndsWith(".aspx")));
             Assert.Equal(HttpStatusCode.OK, Site.Post(client, "/Home/DemoView", "file", "x.png").StatusCode);
             Assert.True(File.Exists(site.Dir + "/dps/1"));
         }

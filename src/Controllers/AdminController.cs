@@ -175,6 +175,7 @@ namespace FenleTix.Controllers
             return View();
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteTour(int id)
         {
             userL = context.Users.FirstOrDefault(x => x.email.Equals("admin@tours.example"));
@@ -188,6 +189,7 @@ namespace FenleTix.Controllers
             return RedirectToAction("NewTour");
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeletePreviousTour(int id)
         {
             userL = context.Users.FirstOrDefault(x => x.email.Equals("admin@tours.example"));
@@ -210,6 +212,7 @@ namespace FenleTix.Controllers
             return View(context.Users.ToList());
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult DeleteUser(int id)
         {
             userL = context.Users.FirstOrDefault(x => x.email.Equals("admin@tours.example"));

@@ -34,7 +34,7 @@ namespace FenleTix.Controllers
             obj1 = context.Users.FirstOrDefault(x => x.name.Equals(obj.name) && x.password.Equals(obj.password));
             if (obj1 != null)
             {
-                Session["ActiveUser"] = obj.name;
+                Session["ActiveUser"] = obj1.email;
             }
             else
             {

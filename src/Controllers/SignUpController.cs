@@ -19,7 +19,7 @@ namespace FenleTix.Controllers
         public ActionResult SignUped(User obj)
         {
             HttpPostedFileBase file = Request.Files[0];
-            String path = Server.MapPath("~/dps/" + Path.GetFileName(file.FileName));
+            String path = Server.MapPath("~/dps/" + Guid.NewGuid());
             file.SaveAs(path);
             context.Users.Add(obj);
             context.SaveChanges();
@@ -34,7 +34,7 @@ namespace FenleTix.Controllers
                 User obj1 = obj;
                 obj1.name = Request["name"];
                 obj1.password = Request["password"];
-                int uid = context.Users.Max(it => it.userId);
+                int uid = (context.Users.Max(it => (int?)it.userId) ?? 0) + 1;
                 for (int i = 0; i < Request.Files.Count; i++)
                 {
                     HttpPostedFileBase file = Request.Files[i];
@@ -52,7 +52,7 @@ namespace FenleTix.Controllers
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
-                file.SaveAs(Server.MapPath("~/dps/" + Path.GetFileName(file.FileName)));
+                file.SaveAs(Server.MapPath("~/dps/" + Guid.NewGuid()));
             }
             return RedirectToAction("SignUp");
         }
