@@ -14,7 +14,7 @@ namespace FenleTix.Controllers
     {
         FenleTixEntities2 context = new FenleTixEntities2();
         IfenleTix iobj;
-        User userL = new User();
+        User userL;
 
         public AdminController(IfenleTix ia)
         {
@@ -88,7 +88,7 @@ namespace FenleTix.Controllers
         public ActionResult AddNewTour(newTour obj)
         {
             userL = context.Users.FirstOrDefault(x => x.email.Equals("admin@tours.example"));
-            if ((String)Session["ActiveUser"] == null || (userL != null && (String)Session["ActiveUser"] != userL.email))
+            if (Session["ActiveUser"] == null || (userL != null && (String)Session["ActiveUser"] != userL.email))
             {
                 return RedirectToAction("adminLogin", "Admin");
             }

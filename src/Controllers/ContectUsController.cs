@@ -12,7 +12,7 @@ namespace FenleTix.Controllers
         
         public ActionResult ContectUs()
         {
-            if ((String)Session["ActiveUser"] == null)
+            if (Session["ActiveUser"] == null)
             {
                 return RedirectToAction("adminLogin", "Admin");
             }
@@ -27,8 +27,7 @@ namespace FenleTix.Controllers
 
         public ActionResult login(User obj)
         {
-            User obj1 = new User();
-            obj1 = context.Users.FirstOrDefault(x => x.email.Equals(obj.email) && x.password.Equals(obj.password));
+            User obj1 = context.Users.FirstOrDefault(x => x.email.Equals(obj.email) && x.password.Equals(obj.password));
             if (obj1 != null)
             {
                 Session["ActiveUser"] = obj.email;

@@ -30,8 +30,7 @@ namespace FenleTix.Controllers
 
         public ActionResult login(User obj)
         {
-            User obj1 = new User();
-            obj1 = context.Users.FirstOrDefault(x => x.name.Equals(obj.name) && x.password.Equals(obj.password));
+            User obj1 = context.Users.FirstOrDefault(x => x.name.Equals(obj.name) && x.password.Equals(obj.password));
             if (obj1 != null)
             {
                 Session["ActiveUser"] = obj1.email;

@@ -31,16 +31,15 @@ namespace FenleTix.Controllers
         {
             if (ModelState.IsValid)
             {
-                User obj1 = obj;
-                obj1.name = Request["name"];
-                obj1.password = Request["password"];
+                obj.name = Request["name"];
+                obj.password = Request["password"];
                 int uid = (context.Users.Max(it => (int?)it.userId) ?? 0) + 1;
                 for (int i = 0; i < Request.Files.Count; i++)
                 {
                     HttpPostedFileBase file = Request.Files[i];
                     file.SaveAs(Server.MapPath("~/dps/img_" + uid + "_" + i));
                 }
-                context.Users.Add(obj1);
+                context.Users.Add(obj);
                 context.SaveChanges();
                 return RedirectToAction("Index", "Home");
             }
