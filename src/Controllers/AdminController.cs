@@ -92,7 +92,7 @@ namespace FenleTix.Controllers
             {
                 return RedirectToAction("adminLogin", "Admin");
             }
-            int uid = context.newTours.Max(id1 => (int?)id1.Id) ?? 0;
+            int uid = context.newTours.Max(it => (int?)it.Id) ?? 0;
             uid++;
             for (int i = 0; i < Request.Files.Count; i++)
             {
@@ -158,7 +158,7 @@ namespace FenleTix.Controllers
             {
                 return RedirectToAction("adminLogin", "Admin");
             }
-            int uid = context.PreviousTours.Max(id1 => (int?)id1.Id) ?? 0;
+            int uid = context.PreviousTours.Max(it => (int?)it.Id) ?? 0;
             uid++;
             for (int i = 0; i < Request.Files.Count; i++)
             {
